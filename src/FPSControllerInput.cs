@@ -37,6 +37,6 @@ public class FPSControllerInput : MonoBehaviour {
 		// The input is local to the player, so it is rotated by the body's facing to get a world
 		// direction.
 		motor.inputMoveDirection = transform.rotation * directionVector;
-		motor.inputJump = Input.GetButton("Jump");
+		motor.inputJump = Input.GetButton("Jump") || Globals.Jump;
 	}
 }
