@@ -72,6 +72,7 @@ public class GameScene
         underwater.gen = generator;
         underwater.blur = cameraObject.AddComponent<Blur>();
         underwater.fog = cameraObject.AddComponent<GlobalFog>();
+        underwater.blur.enabled = underwater.fog.enabled = pickaxe.removeCube.GetComponent<Renderer>().enabled = false;
 
         GameObject playObjects = new GameObject("Play Objects");
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(LoadAds));
