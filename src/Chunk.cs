@@ -119,6 +119,8 @@ public class Chunk : MonoBehaviour
                     int block = generator.GetBlock(origin + cell);
                     if (block <= 0 || IsLiquid(block) != liquid)
                     { continue; }
+                    // Tile n of the atlas, for block n + 1, is in column n / side and row n % side.
+                    Vector2 tile = new Vector2((block - 1) / textureSize, (block - 1) % textureSize);
 
                     // Faces 0-2 look along +x, +y, +z and faces 3-5 the other way.
                     for (int i = 0; i < 6; i++)
@@ -138,9 +140,6 @@ public class Chunk : MonoBehaviour
                         vertices.AddRange(new[] { corner, corner + u, corner + u + v, corner + v });
                         normals.AddRange(new[] { normal, normal, normal, normal });
                         triangles.AddRange(new[] { first, first + 1, first + 2, first, first + 2, first + 3 });
-
-                        // Tile n of the atlas, for block n + 1, is in column n / side and row n % side.
-                        Vector2 tile = new Vector2((block - 1) / textureSize, (block - 1) % textureSize);
                         uv.AddRange(new[] { Tile(tile, 0, 0), Tile(tile, 1, 0), Tile(tile, 1, 1), Tile(tile, 0, 1) });
                     }
                 }
