@@ -290,9 +290,9 @@ public class Generator : MonoBehaviour
             {
                 for (int x3 = 0; x3 < worldSize.z; x3++)
                 {
-                    // Draws 1..999. With spawnChance 2 only 999 passes, so roughly spawnChance in
+                    // Draws 1..1000. With spawnChance 2, 999 and 1000 pass, so spawnChance in
                     // 1000 columns get a tree.
-                    if (Random.Range(1, 1000) > 1000 - treeProperties.spawnChance)
+                    if (Random.Range(1, 1001) > 1000 - treeProperties.spawnChance)
                     {
                         int testHeight = -1;
 
@@ -389,7 +389,6 @@ public class Generator : MonoBehaviour
                 {
                     if (GetBlock(new Vector3((int)roundedPos.x + x, (int)roundedPos.y + y, (int)roundedPos.z + z)) >= 11 && GetBlock(new Vector3((int)roundedPos.x + x, (int)roundedPos.y + y, (int)roundedPos.z + z)) <= 20)
                     { return true; }
-                    else { return false; }
                 }
             }
         }
@@ -498,11 +497,11 @@ public class Generator : MonoBehaviour
 
             if (loading)
             {
-                // Captured on the first scan, one less than the queue size, so progress runs 0 to
-                // 1. For example, 21 queued gives 20: progress is 0 at 21 left, 0.5 at 11 and 1 at
-                // 1.
+                // Captured on the first scan, one less than the queue size but at least 1, so progress
+                // runs 0 to 1. For example, 21 queued gives 20: progress is 0 at 21 left, 0.5 at 11
+                // and 1 at 1.
                 if(startingChunksToLoad == 0)
-                { startingChunksToLoad = chunkGenQueue.Count - 1; }
+                { startingChunksToLoad = Mathf.Max(1, chunkGenQueue.Count - 1); }
             }
             lastChunkCheck = Time.time;
         }

@@ -85,12 +85,10 @@ public class Pickaxe : MonoBehaviour
 
             if (MouseOne == 2)
             {
-                // A negative blockIndex can't be placed. MouseOne is left at 2, so the click stays
-                // pending.
+                MouseOne = 0;
+                // A negative blockIndex can't be placed, and the click is dropped.
                 if (inventory.itemLibrary[inventory.selection - 1].blockIndex > -1)
                 {
-                    MouseOne = 0;
-
                     fwd = transform.TransformDirection(Vector3.forward);
                     canPlaceBlock = true;
                     // Refuses a cell the player occupies. Both positions are cell centres at .5,

@@ -142,6 +142,7 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Min(float a, float b) => Math.Min(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
     }
 

@@ -118,9 +118,11 @@ public class GameTests
         grass.blockIndex = -1;
         Run(game, "look 0 -3", "frames 1", "place", "frames 2");
         Assert.Equal(0, Block(game, 128, 9, 129));
-        // The click waits until the item has a block.
+        // The click is dropped: giving the item a block places nothing until the next click.
         grass.blockIndex = 1;
         game.Run("frames 1");
+        Assert.Equal(0, Block(game, 128, 9, 129));
+        Run(game, "place", "frames 2");
         Assert.Equal(1, Block(game, 128, 9, 129));
         Run(game, "look 0 -2", "frames 1", "place", "frames 2");
         Assert.Equal(new Vector3(128.5f, 9.5f, 128.5f), game.scene.pickaxe.placementCube.position);
@@ -231,6 +233,10 @@ public class GameTests
         Game game = Play();
         Vector3 size = new Vector3(1, 2, 1);
         Assert.False(game.scene.generator.PlayerBouyancy(game.scene.player.position, size));
+        // Water at the head alone, above a dry first cell.
+        game.scene.generator.UpdateBlock(new Vector3(127, 10, 127), 18, false);
+        Assert.True(game.scene.generator.PlayerBouyancy(game.scene.player.position, size));
+        game.scene.generator.UpdateBlock(new Vector3(127, 10, 127), 0, false);
         game.scene.generator.UpdateBlock(new Vector3(127, 9, 127), 18, false);
         Assert.True(game.scene.generator.PlayerBouyancy(game.scene.player.position, size));
     }
