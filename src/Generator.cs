@@ -173,42 +173,42 @@ public class Generator : MonoBehaviour
 
             for (int x = 0; x < worldSize.x; x++)
             {
-                for (int x2 = 0; x2 < worldSize.y - 1; x2++)
+                for (int y = 0; y < worldSize.y - 1; y++)
                 {
-                    for (int x3 = 0; x3 < worldSize.z; x3++)
+                    for (int z = 0; z < worldSize.z; z++)
                     {
                         // A cell is solid when its height is below the noise value divided by 1.5.
-                        if (x2 < Perlin(new Vector3(x, x2, x3)) / 1.5)
+                        if (y < Perlin(new Vector3(x, y, z)) / 1.5)
                         {
                             // Solid cells below height 8 always get block 7.
-                            if (x2 < 8)
-                            { UpdateBlock(new Vector3(x, x2, x3), 7, true); }
+                            if (y < 8)
+                            { UpdateBlock(new Vector3(x, y, z), 7, true); }
 
                             else
                             {
                                 // A cell with solid above it gets 3, and the exposed top cell gets
                                 // 1.
-                                if (x2 + 1 < Perlin(new Vector3(x, x2 + 1, x3)) / 1.5)
-                                { UpdateBlock(new Vector3(x, x2, x3), 3, true); }
+                                if (y + 1 < Perlin(new Vector3(x, y + 1, z)) / 1.5)
+                                { UpdateBlock(new Vector3(x, y, z), 3, true); }
 
                                 else
-                                { UpdateBlock(new Vector3(x, x2, x3), 1, true); }
+                                { UpdateBlock(new Vector3(x, y, z), 1, true); }
                             
                                 // Cells with three solid cells above are overwritten with 2, so
                                 // only the top three solid layers keep 3 or 1.
-                                if (x2 + 1 < Perlin(new Vector3(x, x2 + 1, x3)) / 1.5)
+                                if (y + 1 < Perlin(new Vector3(x, y + 1, z)) / 1.5)
                                 {
-                                    if (x2 + 2 < Perlin(new Vector3(x, x2 + 2, x3)) / 1.5)
+                                    if (y + 2 < Perlin(new Vector3(x, y + 2, z)) / 1.5)
                                     {
-                                        if (x2 + 3 < Perlin(new Vector3(x, x2 + 3, x3)) / 1.5)
-                                        { UpdateBlock(new Vector3(x, x2, x3), 2, true); }
+                                        if (y + 3 < Perlin(new Vector3(x, y + 3, z)) / 1.5)
+                                        { UpdateBlock(new Vector3(x, y, z), 2, true); }
                                     }
                                 }
                             }
                         }
                         // Layer 0 is always 7 whatever the noise says.
-                        if (x2 == 0)
-                        { UpdateBlock(new Vector3(x, x2, x3), 7, true); }
+                        if (y == 0)
+                        { UpdateBlock(new Vector3(x, y, z), 7, true); }
                     }
 
                 }
@@ -221,26 +221,26 @@ public class Generator : MonoBehaviour
         {
             for (int x = 0; x < worldSize.x; x++)
             {
-                for (int x2 = 0; x2 < worldSize.y; x2++)
+                for (int y = 0; y < worldSize.y; y++)
                 {
-                    for (int x3 = 0; x3 < worldSize.z; x3++)
+                    for (int z = 0; z < worldSize.z; z++)
                     {
                         // Flat world: layers 0-5 get 2, 6-7 get 3, 8 gets 1, and everything above
                         // stays empty.
-                        if (x2 < 8 && x2 > 5)
+                        if (y < 8 && y > 5)
                         {
-                            UpdateBlock(new Vector3(x, x2, x3), 3, true);
+                            UpdateBlock(new Vector3(x, y, z), 3, true);
                         }
 
-                        if (x2 <= 5)
+                        if (y <= 5)
                         {
-                            UpdateBlock(new Vector3(x, x2, x3), 2, true);
+                            UpdateBlock(new Vector3(x, y, z), 2, true);
                         }
 
 
-                        if (x2 == 8)
+                        if (y == 8)
                         {
-                            UpdateBlock(new Vector3(x, x2, x3), 1, true);
+                            UpdateBlock(new Vector3(x, y, z), 1, true);
                         }
 
                     }
@@ -253,27 +253,27 @@ public class Generator : MonoBehaviour
         // Runs after terrain so water only fills cells still empty.
         for (int x = 0; x < worldSize.x; x++)
         {
-            for (int x2 = 0; x2 < worldSize.y; x2++)
+            for (int y = 0; y < worldSize.y; y++)
             {
-                for (int x3 = 0; x3 < worldSize.z; x3++)
+                for (int z = 0; z < worldSize.z; z++)
                 {
                     // Water
-                    if (x2 < 7)
+                    if (y < 7)
                     {
-                        if (GetBlock(new Vector3(x, x2, x3)) == 0)
-                        { UpdateBlock(new Vector3(x, x2, x3), 18, true); }
+                        if (GetBlock(new Vector3(x, y, z)) == 0)
+                        { UpdateBlock(new Vector3(x, y, z), 18, true); }
                     }
 
                     // Random.Range with ints excludes the max, so only 999 passes, a 1 in 1000
                     // chance. Such a cell also needs solid cells above and below and at least one
                     // open horizontal neighbour. Off-world neighbours read -1, so they fail both
                     // the > 0 and == 0 tests.
-                    if (x2 > 11)
+                    if (y > 11)
                     {
-                        if (Random.Range(0, 1000) > 998 && GetBlock(new Vector3(x, x2 + 1, x3)) > 0 && GetBlock(new Vector3(x, x2 - 1, x3)) > 0)
+                        if (Random.Range(0, 1000) > 998 && GetBlock(new Vector3(x, y + 1, z)) > 0 && GetBlock(new Vector3(x, y - 1, z)) > 0)
                         {
-                            if (GetBlock(new Vector3(x + 1, x2, x3)) == 0 || GetBlock(new Vector3(x - 1, x2, x3)) == 0 || GetBlock(new Vector3(x, x2, x3 + 1)) == 0 || GetBlock(new Vector3(x, x2, x3 - 1)) == 0)
-                            { UpdateBlock(new Vector3(x, x2, x3), 18, true); }
+                            if (GetBlock(new Vector3(x + 1, y, z)) == 0 || GetBlock(new Vector3(x - 1, y, z)) == 0 || GetBlock(new Vector3(x, y, z + 1)) == 0 || GetBlock(new Vector3(x, y, z - 1)) == 0)
+                            { UpdateBlock(new Vector3(x, y, z), 18, true); }
 
                         }
                     }
@@ -288,7 +288,7 @@ public class Generator : MonoBehaviour
         {
             for (int x = 0; x < worldSize.x; x++)
             {
-                for (int x3 = 0; x3 < worldSize.z; x3++)
+                for (int z = 0; z < worldSize.z; z++)
                 {
                     // Draws 1..1000. With spawnChance 2, 999 and 1000 pass, so spawnChance in
                     // 1000 columns get a tree.
@@ -298,17 +298,17 @@ public class Generator : MonoBehaviour
 
                         // Scans down for the highest block 1 and plants one above it. Columns
                         // whose surface is at height 10 or lower get no tree.
-                        for (int x4 = (int)(worldSize.y - 1); x4 > 10; x4--)
+                        for (int y = (int)(worldSize.y - 1); y > 10; y--)
                         {
-                            if (GetBlock(new Vector3(x, x4, x3)) == 1)
+                            if (GetBlock(new Vector3(x, y, z)) == 1)
                             {
-                                testHeight = x4 + 1;
+                                testHeight = y + 1;
                                 break;
                             }
                         }
 
                         if (testHeight > -1)
-                        { PlantTree(x, testHeight, x3); }
+                        { PlantTree(x, testHeight, z); }
                     }
                 }
 
@@ -317,18 +317,18 @@ public class Generator : MonoBehaviour
         int chunkIndex = 0;
         for (int x = 0; x < chunkAmount.x; x++)
         {
-            for (int x2 = 0; x2 < chunkAmount.y; x2++)
+            for (int y = 0; y < chunkAmount.y; y++)
             {
-                for (int x3 = 0; x3 < chunkAmount.z; x3++)
+                for (int z = 0; z < chunkAmount.z; z++)
                 {
                     // World position is chunk index times blocks per chunk times prefab scale.
-                    Chunk newObject = Instantiate(worldChunkPrefab, new Vector3(x * chunkBlockAmount.x * worldChunkPrefab.transform.localScale.x, x2 * chunkBlockAmount.y * worldChunkPrefab.transform.localScale.y, x3 * chunkBlockAmount.z * worldChunkPrefab.transform.localScale.z), Quaternion.identity);
+                    Chunk newObject = Instantiate(worldChunkPrefab, new Vector3(x * chunkBlockAmount.x * worldChunkPrefab.transform.localScale.x, y * chunkBlockAmount.y * worldChunkPrefab.transform.localScale.y, z * chunkBlockAmount.z * worldChunkPrefab.transform.localScale.z), Quaternion.identity);
 
-                    chunkArray[x, x2, x3] = newObject;
-                    newObject.gameObject.name = x + " " + x2 + " " + x3 + " " + chunkIndex;
+                    chunkArray[x, y, z] = newObject;
+                    newObject.gameObject.name = x + " " + y + " " + z + " " + chunkIndex;
                     newObject.generator = this;
                     newObject.blockSize = chunkBlockAmount;
-                    newObject.position = new Vector3(x, x2, x3);
+                    newObject.position = new Vector3(x, y, z);
                     newObject.playerObj = playerObj;
 
                     // In the editor meshes are built at once. At runtime chunks wait for Update's
@@ -465,27 +465,27 @@ public class Generator : MonoBehaviour
             loadingScreen.text.text = "Making New World...";
             for (int x = 0; x < chunkAmount.x; x++)
             {
-                for (int x2 = 0; x2 < chunkAmount.y; x2++)
+                for (int y = 0; y < chunkAmount.y; y++)
                 {
-                    for (int x3 = 0; x3 < chunkAmount.z; x3++)
+                    for (int z = 0; z < chunkAmount.z; z++)
                     {
-                        curChunkPos = chunkArray[x,x2,x3].myTransform.position;
+                        curChunkPos = chunkArray[x,y,z].myTransform.position;
 
                         if (Vector3.Distance(new Vector3(curChunkPos.x + (int)chunkBlockAmount.x / 2, curChunkPos.y + (int)chunkBlockAmount.y / 2, curChunkPos.z + (int)chunkBlockAmount.z / 2), centerPosition) < viewRadius * chunkBlockAmount.x)
                         {
-                            if (!chunkArray[x, x2, x3].generated)
+                            if (!chunkArray[x, y, z].generated)
                             {
-                                chunkGenQueue.Add(chunkArray[x, x2, x3]);
+                                chunkGenQueue.Add(chunkArray[x, y, z]);
                                 // Marked at enqueue time so later scans do not queue the same
                                 // chunk twice before it is built.
-                                chunkArray[x, x2, x3].generated = true;
+                                chunkArray[x, y, z].generated = true;
                             }
                             
                             
                         }
                         else
                         {
-                            chunkArray[x, x2, x3].Degenerate();
+                            chunkArray[x, y, z].Degenerate();
                         }
 
                     }
@@ -537,17 +537,17 @@ public class Generator : MonoBehaviour
         }
     }
 
-    private void PlantTree(int x2, int y2, int z2)
+    private void PlantTree(int baseX, int baseY, int baseZ)
     {
-        for (int x = x2 - treeProperties.radius; x <= x2 + treeProperties.radius; x++)
+        for (int x = baseX - treeProperties.radius; x <= baseX + treeProperties.radius; x++)
         {
             // Leaf sphere of the given radius, centred height+3 above the base. The defaults put
             // it 9 above the base.
-            for (int y = y2 + (treeProperties.height + 3) - treeProperties.radius; y <= y2 + (treeProperties.height + 3) + treeProperties.radius; y++)
+            for (int y = baseY + (treeProperties.height + 3) - treeProperties.radius; y <= baseY + (treeProperties.height + 3) + treeProperties.radius; y++)
             {
-                for (int z = z2 - treeProperties.radius; z <= z2 + treeProperties.radius; z++)
+                for (int z = baseZ - treeProperties.radius; z <= baseZ + treeProperties.radius; z++)
                 {
-                    if (Vector3.Distance(new Vector3(x2, y2 + (treeProperties.height + 3), z2), new Vector3(x, y, z)) <= treeProperties.radius)
+                    if (Vector3.Distance(new Vector3(baseX, baseY + (treeProperties.height + 3), baseZ), new Vector3(x, y, z)) <= treeProperties.radius)
                     {
                         if (x >= 0 && x <= worldSize.x - 1 && y >= 0 && y <= worldSize.y - 1 && z >= 0 && z <= worldSize.z - 1)
                         { UpdateBlock(new Vector3(x, y, z), 4, true); }
@@ -560,9 +560,9 @@ public class Generator : MonoBehaviour
 
         // Trunk of height*2+1 blocks, 13 by default, placed after the leaves so it overwrites
         // leaves on its axis.
-        for (int x = 0; x <= treeProperties.height * 2; x++)
+        for (int i = 0; i <= treeProperties.height * 2; i++)
         {
-            UpdateBlock(new Vector3(x2, y2 + x, z2), 5, true);
+            UpdateBlock(new Vector3(baseX, baseY + i, baseZ), 5, true);
         }
 
     }
