@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Casts up to 5 units forward to mark the targeted block and the empty cell in front of it. Clicks
-/// from LeftMouse and RightMouse stay pending in MouseOne until Update applies them.
+/// from LeftMouse and RightMouse stay pending in pendingClick until Update applies them.
 /// </summary>
 public class Pickaxe : MonoBehaviour
 {
@@ -23,15 +23,15 @@ public class Pickaxe : MonoBehaviour
     Renderer removeCubeRenderer;
     Vector3 fwd;
 
-    int MouseOne = 0;
+    int pendingClick = 0;
 
     public void LeftMouse()
     {
-        MouseOne = 1;
+        pendingClick = 1;
     }
     public void RightMouse()
     {
-        MouseOne = 2;
+        pendingClick = 2;
     }
 
     void Start()
@@ -68,9 +68,9 @@ public class Pickaxe : MonoBehaviour
         // A click made while paused is not cleared, so it is applied after unpausing.
         if (Time.timeScale == 1)
         {
-            if (MouseOne == 1)
+            if (pendingClick == 1)
             {
-                MouseOne = 0;
+                pendingClick = 0;
 
                 fwd = transform.TransformDirection(Vector3.forward);
                 RaycastHit hit;
@@ -83,9 +83,9 @@ public class Pickaxe : MonoBehaviour
                 }
             }
 
-            if (MouseOne == 2)
+            if (pendingClick == 2)
             {
-                MouseOne = 0;
+                pendingClick = 0;
                 // A negative blockIndex can't be placed, and the click is dropped.
                 if (inventory.itemLibrary[inventory.selection - 1].blockIndex > -1)
                 {
