@@ -78,8 +78,8 @@ public class Generator : MonoBehaviour
         // Walls sit half a unit outside coordinates 0 and size-1 on each axis. They are twice the
         // world height, so nothing gets round them over the top.
         worldBounds.north.position = new Vector3((int)worldSize.x / 2, (int)worldSize.y / 2, (int)worldSize.z - 0.5f);
-        worldBounds.south.position = new Vector3((int)worldSize.x / 2, (int)worldSize.y / 2, 0 - 0.5f);
-        worldBounds.east.position = new Vector3(0 - 0.5f, (int)worldSize.y / 2, (int)worldSize.z / 2);
+        worldBounds.south.position = new Vector3((int)worldSize.x / 2, (int)worldSize.y / 2, -0.5f);
+        worldBounds.east.position = new Vector3(-0.5f, (int)worldSize.y / 2, (int)worldSize.z / 2);
         worldBounds.west.position = new Vector3((int)worldSize.x - 0.5f, (int)worldSize.y / 2, (int)worldSize.z / 2);
 
         worldBounds.north.GetComponent<BoxCollider>().size = new Vector3((int)worldSize.x, (int)worldSize.y * 2, 1);
@@ -113,13 +113,12 @@ public class Generator : MonoBehaviour
             tex_squareRootRes = tex_squareRootRes * 2;
         }
         tex_terrain = null;
-        Vector2 TexAmount = new Vector2(tex_squareRootRes, tex_squareRootRes);
-        Texture2D finalTexture = new Texture2D(tex_resolution * (int)TexAmount.x, tex_resolution * (int)TexAmount.y);
+        Texture2D finalTexture = new Texture2D(tex_resolution * tex_squareRootRes, tex_resolution * tex_squareRootRes);
 
         int textureIndex = 0;
-        for (int x = 0; x < TexAmount.x; x++)
+        for (int x = 0; x < tex_squareRootRes; x++)
         {
-            for (int y = 0; y < TexAmount.y; y++)
+            for (int y = 0; y < tex_squareRootRes; y++)
             {
                 // Leftover grid cells stay blank once all textures are placed.
                 if (textureIndex >= textures.Length)
@@ -399,7 +398,7 @@ public class Generator : MonoBehaviour
     {
         Vector3 roundedPos = new Vector3(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
         // Block IDs 11 through 20 count as water. Off-world cells read -1 and return false.
-        if (GetBlock(new Vector3((int)roundedPos.x, (int)roundedPos.y, (int)roundedPos.z)) >= 11 && GetBlock(new Vector3((int)roundedPos.x, (int)roundedPos.y, (int)roundedPos.z)) <= 20)
+        if (GetBlock(roundedPos) >= 11 && GetBlock(roundedPos) <= 20)
         { return true; }
                 
         else { return false; }
