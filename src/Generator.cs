@@ -356,7 +356,7 @@ public class Generator : MonoBehaviour
         Vector3 roundedPos = new Vector3(Mathf.RoundToInt(pos.x) - size.x / 2, Mathf.RoundToInt(pos.y) - 0.5f, Mathf.RoundToInt(pos.z) - size.z / 2);
         Vector3 roundedSize = new Vector3(Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y), Mathf.RoundToInt(size.z));
 
-        ArrayList Position = new ArrayList(1);
+        ArrayList positions = new ArrayList(1);
 
         // Bounds are inclusive, so size (1,2,1) yields 2*3*2 = 12 points.
         for (int x = 0; x < roundedSize.x + 1; x++)
@@ -365,11 +365,11 @@ public class Generator : MonoBehaviour
             {
                 for (int z = 0; z < roundedSize.z + 1; z++)
                 {
-                    Position.Add(new Vector3(roundedPos.x + x, roundedPos.y + y, roundedPos.z + z));
+                    positions.Add(new Vector3(roundedPos.x + x, roundedPos.y + y, roundedPos.z + z));
                 }
             }
         }
-        return Position;
+        return positions;
     }
 
 
