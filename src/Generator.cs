@@ -496,9 +496,9 @@ public class Generator : MonoBehaviour
 
             if (loading)
             {
-                // Captured on the first scan, one less than the queue size but at least 1, so progress
-                // runs 0 to 1. For example, 21 queued gives 20: progress is 0 at 21 left, 0.5 at 11
-                // and 1 at 1.
+                // Captured on the first scan, one less than the queue size but at least 1, so
+                // progress runs 0 to 1. For example, 21 queued gives 20: progress is 0 at 21 left,
+                // 0.5 at 11 and 1 at 1.
                 if(startingChunksToLoad == 0)
                 { startingChunksToLoad = Mathf.Max(1, chunkGenQueue.Count - 1); }
             }
